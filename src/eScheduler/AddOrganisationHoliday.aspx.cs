@@ -1427,7 +1427,6 @@ public partial class eScheduler_AddOrganisationHoliday : BasePage
                 GetServiceCenters();
                 BindGrid();
                 Session["HolidayID"] = null;
-                lblMessage.Text = string.Empty;
                 txtHolidayName.Text = string.Empty;
                 txtHolidayDate.Text = string.Empty;
                 trAddHolidays.Visible = false;
