@@ -72,7 +72,7 @@
                                     <td><asp:Label ID="lblHoliday_Name" runat="server" AssociatedControlID="txtHolidayName"></asp:Label></td>
                                     <td>
                                         <asp:TextBox ID="txtHolidayName" runat="server" MaxLength="100"></asp:TextBox>
-                                        <asp:RequiredFieldValidator ID="rfvHolidayName" runat="server" ControlToValidate="txtHolidayName" Display="Dynamic" Text="*"></asp:RequiredFieldValidator>
+                                        <asp:RequiredFieldValidator ID="rfvHolidayName" runat="server" ControlToValidate="txtHolidayName" Display="Dynamic" Text="*" EnableClientScript="false"></asp:RequiredFieldValidator>
                                     </td>
                                 </tr>
                                 <tr>
@@ -80,7 +80,7 @@
                                     <td>
                                         <asp:TextBox ID="txtHolidayDate" runat="server"></asp:TextBox>
                                         <ajaxToolkit:CalendarExtender ID="CalendarExtender11" runat="server" TargetControlID="txtHolidayDate" />
-                                        <asp:RequiredFieldValidator ID="rfvHolidayDate" runat="server" ControlToValidate="txtHolidayDate" Display="Dynamic" Text="*"></asp:RequiredFieldValidator>
+                                        <asp:RequiredFieldValidator ID="rfvHolidayDate" runat="server" ControlToValidate="txtHolidayDate" Display="Dynamic" Text="*" EnableClientScript="false"></asp:RequiredFieldValidator>
                                     </td>
                                 </tr>
                                 <tr>
