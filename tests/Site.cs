@@ -21,11 +21,21 @@ public class SiteFixture : IDisposable
 
     public SiteFixture() : this(null) { }
 
+    /// <summary>The repository's root folder.</summary>
+    public static string Repository
+    {
+        get
+        {
+            string folder = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(folder, "start.sh")))
+                folder = Path.GetDirectoryName(folder);
+            return folder;
+        }
+    }
+
     protected SiteFixture(Action<SiteFixture> prepare)
     {
-        string repo = AppContext.BaseDirectory;
-        while (!File.Exists(Path.Combine(repo, "start.sh")))
-            repo = Path.GetDirectoryName(repo);
+        string repo = Repository;
         Root = Path.Combine(Path.GetTempPath(), "escheduler-" + Guid.NewGuid().ToString("N"));
         CopyDirectory(Path.Combine(repo, "src"), Root);
         File.Delete(Path.Combine(Root, "App_Data", "eScheduler.db"));
@@ -75,14 +85,14 @@ public class SiteFixture : IDisposable
         File.WriteAllText(path, Regex.Replace(File.ReadAllText(path), "(key=\"" + key + "\" value=\")[^\"]*", "${1}" + value));
     }
 
-    public void Dispose()
+    public virtual void Dispose()
     {
         server.Kill(entireProcessTree: true);
         server.WaitForExit();
         Directory.Delete(Root, true);
     }
 
-    private static int FreePort()
+    protected static int FreePort()
     {
         var listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();

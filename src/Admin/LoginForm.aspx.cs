@@ -389,11 +389,11 @@ public partial class LoginForm : BasePage
                                 if (Convert.ToString(htAppsetting["UsePrincipleName"]) == "true")
                                 {
                                     string domain = "(|(userPrincipalName=" + EscapeLdapFilterValue(txtUserId.Text) + "))";
-                                    objDirectorySearcher.Filter = "(&(objectClass=user)(objectCategory=person)" + domain + "(!userAccountControl:1.2.840.113556.1.4.803:=2))";
+                                    objDirectorySearcher.Filter = "(&(objectClass=user)(objectCategory=person)" + domain + "(!(userAccountControl:1.2.840.113556.1.4.803:=2)))";
                                 }
                                 else
                                 {
-                                    objDirectorySearcher.Filter = "(&(objectClass=user)(objectCategory=person)(!userAccountControl:1.2.840.113556.1.4.803:=2))";
+                                    objDirectorySearcher.Filter = "(&(objectClass=user)(objectCategory=person)(!(userAccountControl:1.2.840.113556.1.4.803:=2)))";
                                 }
 
                                 SearchResult objADUser = objDirectorySearcher.FindOne();

@@ -33,17 +33,24 @@ INSERT INTO Company VALUES ('C100', 'Contoso Services', 'Hours'), ('C200', 'Fabr
 INSERT INTO ServiceCenter VALUES ('SC01', 'C100', 'North Depot'), ('SC02', 'C100', 'South Depot'), ('SC03', 'C100', 'East Depot'),
     ('SC10', 'C200', 'Field Office');
 
--- Users: admin / Admin#2026, planner / Planner#2026 (HMAC-SHA1 with the machineKey's validationKey)
+-- Users: admin / Admin#2026, planner / Planner#2026, jdoe / Jdoe#2026 (HMAC-SHA1 with the machineKey's validationKey);
+-- jdoe is also a directory user (stubs/ldap/users.json), with the profile PrincipleName jdoe@escheduler.local
 INSERT INTO Users (pId, Username, ApplicationName, Email, Comment, Password, IsApproved, LastActivityDate, LastPasswordChangedDate,
     CreationDate, IsLockedOut, FailedPasswordAttemptCount, FailedPasswordAnswerAttemptCount) VALUES
     ('e6016ef2-b038-4964-81f8-746b1b364c16', 'admin', 'eScheduler', 'admin@escheduler.local', '', '05GDvOTnpOvRJpU859InJVoyNDU=', 1,
      '2026-01-01 00:00:00', '2026-01-01 00:00:00', '2026-01-01 00:00:00', 0, 0, 0),
     ('cc0d3085-a0d2-4e07-824f-5395f1da3ede', 'planner', 'eScheduler', 'planner@escheduler.local', '', 'iSd6bgr5+ljm9Idb/uUNPGCK6Wo=', 1,
+     '2026-01-01 00:00:00', '2026-01-01 00:00:00', '2026-01-01 00:00:00', 0, 0, 0),
+    ('eef8565b-fbfc-4328-8410-aeb78b24f221', 'jdoe', 'eScheduler', 'jdoe@escheduler.local', '', 'W3vPeuFJ3MLvyfMUqEDJ64As3N8=', 1,
      '2026-01-01 00:00:00', '2026-01-01 00:00:00', '2026-01-01 00:00:00', 0, 0, 0);
+-- A profile string is stored as base64 of its .NET binary serialisation
+INSERT INTO Profiles VALUES ('5f0c7a52-9d1e-4c36-9b8e-2f4d6a1c3b70', 'jdoe', 'eScheduler', 0, '2026-01-01 00:00:00', '2026-01-01 00:00:00');
+INSERT INTO ProfileData VALUES ('8a3e1f64-27c9-4d5b-a0f2-6c9b4e7d1a85', '5f0c7a52-9d1e-4c36-9b8e-2f4d6a1c3b70', 'PrincipleName',
+    'AAEAAAD/////AQAAAAAAAAAGAQAAABVqZG9lQGVzY2hlZHVsZXIubG9jYWwL', NULL);
 INSERT INTO Roles VALUES ('Admin', 'eScheduler'), ('canSchedule', 'eScheduler'), ('canView', 'eScheduler');
-INSERT INTO UsersInRoles VALUES ('admin', 'Admin', 'eScheduler'), ('planner', 'canView', 'eScheduler');
+INSERT INTO UsersInRoles VALUES ('admin', 'Admin', 'eScheduler'), ('planner', 'canView', 'eScheduler'), ('jdoe', 'canSchedule', 'eScheduler');
 INSERT INTO UserServiceCenter VALUES ('admin', 'C100', 'SC01', 1), ('admin', 'C100', 'SC02', 0), ('admin', 'C100', 'SC03', 0),
-    ('admin', 'C200', 'SC10', 0), ('planner', 'C100', 'SC01', 1),
+    ('admin', 'C200', 'SC10', 0), ('planner', 'C100', 'SC01', 1), ('jdoe', 'C100', 'SC01', 1),
     ('eScheduler', 'C100', 'SC01', 1), ('eScheduler', 'C100', 'SC02', 0), ('eScheduler', 'C100', 'SC03', 0);
 INSERT INTO AccessRights VALUES ('Admin', 'organizationholiday', 1, 1, 1, 1), ('canSchedule', 'organizationholiday', 1, 1, 1, 1),
     ('canView', 'organizationholiday', 1, 0, 0, 0);

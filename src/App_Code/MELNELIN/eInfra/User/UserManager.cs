@@ -54,7 +54,8 @@ namespace MELNELIN.eInfra.User.DAL
             {
                 using (DirectoryEntry entry = new DirectoryEntry(ldapPath, userName + "@" + domainName, password))
                 {
-                    return entry.NativeObject != null;
+                    entry.RefreshCache();
+                    return true;
                 }
             }
             catch (Exception)
