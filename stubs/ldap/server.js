@@ -10,12 +10,10 @@ const users = require('./users.json')
 const BITWISE_AND = '1.2.840.113556.1.4.803'
 const ACCOUNTDISABLE = 2
 
-// A bind name may be the account name, the user principal name or the entry's DN.
+// A bind name is the account name or the user principal name.
 function findUser (name) {
   const text = String(name).toLowerCase()
-  return users.find(user => user.sAMAccountName.toLowerCase() === text ||
-    user.userPrincipalName.toLowerCase() === text ||
-    (typeof name !== 'string' && ldap.parseDN(user.dn).equals(name)))
+  return users.find(user => user.sAMAccountName.toLowerCase() === text || user.userPrincipalName.toLowerCase() === text)
 }
 
 function attributesOf (user) {

@@ -33,7 +33,7 @@ namespace MELNELIN.eInfra.Admin.DAL
                 "IFNULL((SELECT CompanyID FROM UserServiceCenter WHERE UserName = @p0 AND IsDefault = 1), '') AS \"Default Company\", " +
                 "IFNULL((SELECT ServiceCenterID FROM UserServiceCenter WHERE UserName = @p0 AND IsDefault = 1), '') AS \"Default Service Center\" " +
                 "FROM UserServiceCenter us WHERE us.UserName = @p0 AND (@p1 = '' OR us.CompanyID = @p1) " +
-                "GROUP BY us.CompanyID ORDER BY us.CompanyID", userName, company ?? string.Empty);
+                "GROUP BY us.CompanyID ORDER BY us.CompanyID", userName, company);
         }
 
         /// <summary>
