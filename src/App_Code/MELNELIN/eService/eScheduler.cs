@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.Globalization;
 using System.Linq;
 using MELNELIN.eInfra.Common.DAL;
 
@@ -64,7 +63,7 @@ namespace MELNELIN.eService.eScheduler
             if (HolidayExists(companyID, holidayDate, 0))
                 return 0;
             return DataHelper.ExecuteNonQuery("INSERT INTO OrganisationHoliday (CompanyID, HolidayName, HolidayDate, ServiceCenter) " +
-                "VALUES (@p0, @p1, @p2, @p3)", companyID, holidayName, ToDatabase(holidayDate), serviceCenter);
+                "VALUES (@p0, @p1, @p2, @p3)", companyID, holidayName, DataHelper.ToDatabaseDate(holidayDate), serviceCenter);
         }
 
         /// <summary>
@@ -75,7 +74,7 @@ namespace MELNELIN.eService.eScheduler
             if (HolidayExists(companyID, holidayDate, holidayID))
                 return 0;
             return DataHelper.ExecuteNonQuery("UPDATE OrganisationHoliday SET HolidayName = @p2, HolidayDate = @p3, ServiceCenter = @p4 " +
-                "WHERE CompanyID = @p0 AND HolidayID = @p1", companyID, holidayID, holidayName, ToDatabase(holidayDate), serviceCenter);
+                "WHERE CompanyID = @p0 AND HolidayID = @p1", companyID, holidayID, holidayName, DataHelper.ToDatabaseDate(holidayDate), serviceCenter);
         }
 
         public void DeleteHoliday(string companyID, int holidayID)
@@ -86,12 +85,7 @@ namespace MELNELIN.eService.eScheduler
         private static bool HolidayExists(string companyID, DateTime holidayDate, int exceptHolidayID)
         {
             return Convert.ToInt32(DataHelper.ExecuteScalar("SELECT COUNT(*) FROM OrganisationHoliday WHERE CompanyID = @p0 " +
-                "AND HolidayDate = @p1 AND HolidayID <> @p2", companyID, ToDatabase(holidayDate), exceptHolidayID)) > 0;
-        }
-
-        private static string ToDatabase(DateTime date)
-        {
-            return date.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+                "AND HolidayDate = @p1 AND HolidayID <> @p2", companyID, DataHelper.ToDatabaseDate(holidayDate), exceptHolidayID)) > 0;
         }
     }
 }

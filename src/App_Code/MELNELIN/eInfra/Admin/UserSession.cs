@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.Globalization;
 using MELNELIN.eInfra.Common.DAL;
 
 namespace MELNELIN.eInfra.Admin.SessionManager
@@ -61,7 +60,7 @@ namespace MELNELIN.eInfra.Admin.SessionManager
 
         private static string Now()
         {
-            return DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+            return DataHelper.ToDatabaseDate(DateTime.UtcNow);
         }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Configuration;
 using System.Data;
 using System.Data.Common;
@@ -44,6 +45,14 @@ namespace MELNELIN.eInfra.Common.DAL
             }
         }
 
+        /// <summary>
+        /// A date as the database keeps it: yyyy-MM-dd HH:mm:ss.
+        /// </summary>
+        public static string ToDatabaseDate(DateTime date)
+        {
+            return date.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+        }
+
         private static DbConnection Open(out DbProviderFactory factory)
         {
             ConnectionStringSettings settings = ConfigurationManager.ConnectionStrings[eInfraConstants.CONNECTION_STRING];
@@ -62,7 +71,7 @@ namespace MELNELIN.eInfra.Common.DAL
             {
                 DbParameter parameter = command.CreateParameter();
                 parameter.ParameterName = "@p" + i;
-                parameter.Value = values[i] ?? System.DBNull.Value;
+                parameter.Value = values[i] ?? DBNull.Value;
                 command.Parameters.Add(parameter);
             }
             return command;
