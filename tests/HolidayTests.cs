@@ -46,6 +46,9 @@ public class HolidayTests : IClassFixture<SiteFixture>
     [Fact]
     public void List_ShowsTheCompanyHolidaysInTheUserTimeZone_PagedAndFilteredByYear()
     {
+        site.Sql("INSERT INTO ServiceCenter VALUES ('SC040', 'C100', 'Harbour Depot'), ('SC04', 'C100', 'West Depot');" +
+            "INSERT INTO OrganisationHoliday (CompanyID, HolidayName, HolidayDate, ServiceCenter) VALUES " +
+            "('C100', 'Harbour Day', '2029-01-02 00:00:00', 'SC040'), ('C100', 'West Day', '2029-01-03 00:00:00', 'SC04');");
         var (browser, page) = Open(offset: "300");
 
         Assert.Equal(10, Column(page, "lblHolidayName").Count);
@@ -59,6 +62,7 @@ public class HolidayTests : IClassFixture<SiteFixture>
 
         var year = ShowYear(browser, page, "2027");
         Assert.Equal(["31/12/2026", "25/03/2027", "30/04/2027", "24/12/2027", "25/12/2027"], Column(year, "lblHolidayDate"));
+        Assert.Equal(["Harbour Depot", "West Depot"], Column(ShowYear(browser, page, "2029"), "lblServiceCenter"));
     }
 
     [Fact]

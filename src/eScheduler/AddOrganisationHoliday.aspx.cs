@@ -1167,7 +1167,7 @@ public partial class eScheduler_AddOrganisationHoliday : BasePage
                 string[] strscvalues = strscvalue.Split(',');
                 foreach (string strsc in strscvalues)
                 {
-                    if (!strAvailSc.Contains(strsc))
+                    if (!strAvailSc.Contains("'" + strsc.Trim() + "'"))
                         strAvailSc = strAvailSc + "'" + strsc.Trim() + "',";
 
                 }
