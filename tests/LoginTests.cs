@@ -69,6 +69,7 @@ public class LoginTests : IClassFixture<SiteFixture>
 
         Assert.Equal(HttpStatusCode.OK, page.Status);
         Assert.Equal(message, page.Text("lblStatusMessage"));
+        Assert.DoesNotMatch("name=\"txtPassword\"[^>]*value=", page.Html);
     }
 
     [Fact]
@@ -81,6 +82,7 @@ public class LoginTests : IClassFixture<SiteFixture>
         var asked = browser.Login("admin", "Admin#2026");
         Assert.Equal(HttpStatusCode.OK, asked.Status);
         Assert.Contains("confirm('User admin is already logged in.", asked.Html);
+        Assert.Contains("id=\"txtPassword\" value=\"Admin#2026\"", asked.Html);
 
         var confirmed = browser.PostBack(asked, new() { ["txtUserId"] = "admin", ["txtPassword"] = "Admin#2026", ["hdnConfirmYesNo"] = "yes",
             ["ddlStartInPage"] = "eScheduler/NewResourceAllocationCalendar_ByOrder.aspx" }, "btnLogin");
@@ -114,10 +116,10 @@ public class LoginTests : IClassFixture<SiteFixture>
     }
 }
 
-/// <summary>The site with EnableMSA and EnableLog on.</summary>
+/// <summary>The site with EnableMSA and EnableLog on, and an msa password of its own.</summary>
 public class MsaAndTraceSite : SiteFixture
 {
-    public MsaAndTraceSite() : base(site => { site.SetAppSetting("EnableMSA", "true"); site.SetAppSetting("EnableLog", "true"); }) { }
+    public MsaAndTraceSite() : base(site => { site.SetAppSetting("EnableMSA", "true"); site.SetAppSetting("MSAPassword", "Msa#2026"); site.SetAppSetting("EnableLog", "true"); }) { }
 }
 
 public class MsaAndTraceLoginTests : IClassFixture<MsaAndTraceSite>
@@ -129,7 +131,7 @@ public class MsaAndTraceLoginTests : IClassFixture<MsaAndTraceSite>
     [Fact]
     public void Msa_LogsInThroughTheESchedulerMappings_AndTheMethodsAreTraced()
     {
-        var page = new Browser(site).Login("msa", "msa");
+        var page = new Browser(site).Login("msa", "Msa#2026");
 
         Assert.Equal(HttpStatusCode.Found, page.Status);
         Assert.EndsWith("/eScheduler/NewResourceAllocationCalendar_ByOrder.aspx", page.Location);

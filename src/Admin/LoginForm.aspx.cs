@@ -294,7 +294,9 @@ public partial class LoginForm : BasePage
             Application["IsKilled"] = null;
 
             ValidateUser(userid, txtPassword.Text.Trim());
-            txtPassword.Attributes.Add("value", txtPassword.Text.Trim());
+            // Only the confirm to end the other session posts the password again
+            if (Page.ClientScript.IsStartupScriptRegistered(GetType(), "confirm"))
+                txtPassword.Attributes.Add("value", txtPassword.Text.Trim());
 
             if (isEnabled)
             {
@@ -336,7 +338,7 @@ public partial class LoginForm : BasePage
 
             Session["IS_ALIVE"] = "TRUE";
             UserSession userSession = new UserSession();
-            if (userid == "msa" && password == "msa" && ConfigurationManager.AppSettings["EnableMSA"].ToLower().ToString() == "true")
+            if (userid == "msa" && password == ConfigurationManager.AppSettings["MSAPassword"] && ConfigurationManager.AppSettings["EnableMSA"].ToLower().ToString() == "true")
             {
                 isValid = true;
             }
@@ -396,7 +398,7 @@ public partial class LoginForm : BasePage
                                     objDirectorySearcher.Filter = "(&(objectClass=user)(objectCategory=person)(!(userAccountControl:1.2.840.113556.1.4.803:=2)))";
                                 }
 
-                                SearchResult objADUser = objDirectorySearcher.FindOne();
+                                SearchResult objADUser = passwordAD == string.Empty ? null : objDirectorySearcher.FindOne();
                                 if (objADUser != null)
                                 {
                                     isValid = true;
@@ -491,7 +493,7 @@ public partial class LoginForm : BasePage
                 Session["LOGGEDIN_USER"] = txtUserId.Text.Trim();
                 Session["ACTIVE_APP_NAME"] = eInfraConstants.APPLICATION_NAME;
                 string roles = null;
-                if (userid == "msa" && password == "msa")
+                if (userid == "msa" && password == ConfigurationManager.AppSettings["MSAPassword"])
                 {
                     roles = "Admin";
                 }
@@ -586,7 +588,7 @@ public partial class LoginForm : BasePage
                     Session["Language"] = GetGlobalResourceObject("_Default", "_en_") as string;
                 }
                 Session["CURRENT_EmployeeID"] = "msa";
-                if (userid != "msa" && password != "msa")
+                if (userid != "msa" && password != ConfigurationManager.AppSettings["MSAPassword"])
                 {
                     if (dsLanguages.Tables.Count > 0)
                     {

@@ -46,9 +46,12 @@ namespace MELNELIN.eInfra.User.DAL
 
         /// <summary>
         /// True when the directory at the LDAPPath setting accepts user@domain with the password.
+        /// An empty password is refused: the directory would take it as an unauthenticated bind.
         /// </summary>
         public bool DomainUserAuth(string userName, string password, string domainName)
         {
+            if (string.IsNullOrEmpty(password))
+                return false;
             string ldapPath = Convert.ToString(new ApplicationSettings().GetApplicationSettings()["LDAPPath"]).Trim('/');
             try
             {
