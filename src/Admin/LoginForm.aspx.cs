@@ -44,12 +44,11 @@ public partial class LoginForm : BasePage
             if (isEnabled)
             {
                 methodInput = "Parameters - Username: " + currentUser + Environment.NewLine;
-                LogUtility.AddLogDetails(Convert.ToString(currentUser), methodName, LoggingConstants.MSG_METHOD_START, source, methodInput, ("").ToString(), ("").ToString(), ("").ToString(), ("").ToString());
+                LogUtility.AddLogDetails(Convert.ToString(currentUser), methodName, LoggingConstants.MSG_METHOD_START, source, methodInput, "", "", "", "");
             }
 
             Language = (Request.UserLanguages ?? Enumerable.Empty<string>()).FirstOrDefault();
-            string browserClosed = string.Empty;
-            browserClosed = Request["BrowserClosed"] ?? string.Empty;
+            string browserClosed = Request["BrowserClosed"] ?? string.Empty;
             //This Session State variable is used to refresh the menu in BasePage.
             //If the user has logged in from a different instance of application, 
             //then the menu which is saved in session of the previous instance would be loaded
@@ -149,7 +148,7 @@ public partial class LoginForm : BasePage
             {
                 Thread.CurrentThread.CurrentCulture = CultureInfo.CreateSpecificCulture("en-US");
             }
-            lblApplicationVersion.Text = "Version " + ConfigurationManager.AppSettings["ApplicationVersion"].ToString().Trim();
+            lblApplicationVersion.Text = "Version " + ConfigurationManager.AppSettings["ApplicationVersion"].Trim();
 
             lblUserName.InnerText = HttpContext.GetGlobalResourceObject("_Default", "_UserName_", Thread.CurrentThread.CurrentCulture) as string;
             lblPassword.InnerText = HttpContext.GetGlobalResourceObject("_Default", "_Password_", Thread.CurrentThread.CurrentCulture) as string;
@@ -171,7 +170,7 @@ public partial class LoginForm : BasePage
 
             SetJavascriptMessages();
             AuthenticationSection authSection = (AuthenticationSection)WebConfigurationManager.GetSection("system.web/authentication");
-            string UserIdentity = WindowsIdentity.GetCurrent().Name.ToString();
+            string UserIdentity = WindowsIdentity.GetCurrent().Name;
             int intSlashPosition = UserIdentity.IndexOf("\\");
             if (intSlashPosition > 0)
             {
@@ -236,7 +235,7 @@ public partial class LoginForm : BasePage
                 }
 
                 if (Request.QueryString["TimeOut"] != null)
-                    if (Request.QueryString["TimeOut"].ToString().Equals("TRUE"))
+                    if (Request.QueryString["TimeOut"].Equals("TRUE"))
                     {
                         lblStatusMessage.Text = GetGlobalResourceObject("_Default", "_SessionTimeOutLoginAgain_") as string;
                         imgstatusicon.Visible = true;
@@ -244,14 +243,14 @@ public partial class LoginForm : BasePage
                 Session["MENU_RECREATED"] = true;
             }
 
-            if (AppSettings["DomainName"] != null && AppSettings["DomainName"].ToString().ToLower() != string.Empty)
+            if (AppSettings["DomainName"] != null && AppSettings["DomainName"].ToLower() != string.Empty)
             {
                 lblUserName.InnerText = "Domain Logon Name:";
             }
 
             if (isEnabled)
             {
-                LogUtility.AddLogDetails(Convert.ToString(currentUser), methodName, LoggingConstants.MSG_METHOD_END, source, ("").ToString(), ("").ToString(), ("").ToString(), ("").ToString(), ("").ToString());
+                LogUtility.AddLogDetails(Convert.ToString(currentUser), methodName, LoggingConstants.MSG_METHOD_END, source, "", "", "", "", "");
             }
         }
         catch (Exception ex)
@@ -263,7 +262,7 @@ public partial class LoginForm : BasePage
                     methodInput = "Parameters - Username:" + currentUser + Environment.NewLine;
                 }
                 string stackTrace = LogUtility.GetSerializedData(ex);
-                LogUtility.AddLogDetails(Convert.ToString(currentUser), methodName, LoggingConstants.MSG_METHOD_EXCEPTION, source, methodInput, ("").ToString(), Convert.ToString(ex.Message), Convert.ToString(ex.StackTrace), stackTrace);
+                LogUtility.AddLogDetails(Convert.ToString(currentUser), methodName, LoggingConstants.MSG_METHOD_EXCEPTION, source, methodInput, "", Convert.ToString(ex.Message), Convert.ToString(ex.StackTrace), stackTrace);
             }
             throw;
         }
@@ -287,7 +286,7 @@ public partial class LoginForm : BasePage
             if (isEnabled)
             {
                 methodInput = "Parameters - Username: " + currentUser + Environment.NewLine;
-                LogUtility.AddLogDetails(Convert.ToString(currentUser), methodName, LoggingConstants.MSG_METHOD_START, source, methodInput, ("").ToString(), ("").ToString(), ("").ToString(), ("").ToString());
+                LogUtility.AddLogDetails(Convert.ToString(currentUser), methodName, LoggingConstants.MSG_METHOD_START, source, methodInput, "", "", "", "");
             }
             btnLogin.Enabled = false;
             string userid = txtUserId.Text.Trim();
@@ -300,7 +299,7 @@ public partial class LoginForm : BasePage
 
             if (isEnabled)
             {
-                LogUtility.AddLogDetails(Convert.ToString(currentUser), methodName, LoggingConstants.MSG_METHOD_END, source, ("").ToString(), ("").ToString(), ("").ToString(), ("").ToString(), ("").ToString());
+                LogUtility.AddLogDetails(Convert.ToString(currentUser), methodName, LoggingConstants.MSG_METHOD_END, source, "", "", "", "", "");
             }
 
         }
@@ -313,7 +312,7 @@ public partial class LoginForm : BasePage
                     methodInput = "Parameters - Username:" + currentUser + Environment.NewLine;
                 }
                 string stackTrace = LogUtility.GetSerializedData(ex);
-                LogUtility.AddLogDetails(Convert.ToString(currentUser), methodName, LoggingConstants.MSG_METHOD_EXCEPTION, source, methodInput, ("").ToString(), Convert.ToString(ex.Message), Convert.ToString(ex.StackTrace), stackTrace);
+                LogUtility.AddLogDetails(Convert.ToString(currentUser), methodName, LoggingConstants.MSG_METHOD_EXCEPTION, source, methodInput, "", Convert.ToString(ex.Message), Convert.ToString(ex.StackTrace), stackTrace);
             }
             throw;
         }
@@ -338,7 +337,7 @@ public partial class LoginForm : BasePage
 
             Session["IS_ALIVE"] = "TRUE";
             UserSession userSession = new UserSession();
-            if (userid == "msa" && password == ConfigurationManager.AppSettings["MSAPassword"] && ConfigurationManager.AppSettings["EnableMSA"].ToLower().ToString() == "true")
+            if (userid == "msa" && password == ConfigurationManager.AppSettings["MSAPassword"] && ConfigurationManager.AppSettings["EnableMSA"].ToLower() == "true")
             {
                 isValid = true;
             }
@@ -419,14 +418,14 @@ public partial class LoginForm : BasePage
                     }
                     else if (AppSettings["DomainName"] != null)
                     {
-                        if (AppSettings["DomainName"].ToString().ToLower() == string.Empty)
+                        if (AppSettings["DomainName"].ToLower() == string.Empty)
                         {
                             isValid = Membership.ValidateUser(user.UserName, password);
                         }
                         else
                         {
-                            UserManager objUserManager = new UserManager(Session["ACTIVE_APP_NAME"].ToString(), eInfraConstants.CONNECTION_STRING.ToString());
-                            isValid = Convert.ToBoolean(objUserManager.DomainUserAuth(userid, password, AppSettings["DomainName"].ToString()));
+                            UserManager objUserManager = new UserManager(Session["ACTIVE_APP_NAME"].ToString(), eInfraConstants.CONNECTION_STRING);
+                            isValid = objUserManager.DomainUserAuth(userid, password, AppSettings["DomainName"]);
                         }
                     }
 
@@ -451,9 +450,9 @@ public partial class LoginForm : BasePage
 
                 if (objSM.IsSessionExist(userid))
                 {
-                    if (Convert.ToString(hdnConfirmYesNo.Value) == "yes")
+                    if (hdnConfirmYesNo.Value == "yes")
                     {
-                        objSM.KillSession(userid, Convert.ToString(Request.ServerVariables["REMOTE_ADDR"]), hostName);
+                        objSM.KillSession(userid, Request.ServerVariables["REMOTE_ADDR"], hostName);
                     }
                     else
                     {
@@ -547,8 +546,7 @@ public partial class LoginForm : BasePage
                                 );
 
                     Session["USER_TIMEZONE_OFFSET"] = hdnDate.Value;
-                    DataSet ds1 = new DataSet();
-                    ds1 = userSession.GetLastLoginDateForAD(Userinfo.ProviderUserKey.ToString(), cookieHash);
+                    DataSet ds1 = userSession.GetLastLoginDateForAD(Userinfo.ProviderUserKey.ToString(), cookieHash);
                     if (ds1.Tables.Count > 0)
                     {
                         if (ds1.Tables[0].Rows.Count > 0)
@@ -609,26 +607,26 @@ public partial class LoginForm : BasePage
                         Session["Language"] = GetGlobalResourceObject("_Default", "_en_") as string;
 
 
-                    if (!UserProfile.UICulture.Equals((string)null) && !UserProfile.UICulture.Equals(""))
+                    if (!UserProfile.UICulture.Equals(null) && !UserProfile.UICulture.Equals(""))
                     {
 
-                        if (UserProfile.UICulture.ToString().ToLower().Equals("1"))
+                        if (UserProfile.UICulture.ToLower().Equals("1"))
                         {
                             Session["USER_UICULTURE"] = "1";
                         }
-                        else if (UserProfile.UICulture.ToString().ToLower().Equals("2"))
+                        else if (UserProfile.UICulture.ToLower().Equals("2"))
                         {
                             Session["USER_UICULTURE"] = "2";
                         }
-                        else if (UserProfile.UICulture.ToString().ToLower().Equals("3"))
+                        else if (UserProfile.UICulture.ToLower().Equals("3"))
                         {
                             Session["USER_UICULTURE"] = "3";
                         }
-                        else if (UserProfile.UICulture.ToString().ToLower().Equals("4"))
+                        else if (UserProfile.UICulture.ToLower().Equals("4"))
                         {
                             Session["USER_UICULTURE"] = "4";
                         }
-                        else if (UserProfile.UICulture.ToString().ToLower().Equals("5"))
+                        else if (UserProfile.UICulture.ToLower().Equals("5"))
                         {
                             Session["USER_UICULTURE"] = "5";
                         }
@@ -802,7 +800,7 @@ public partial class LoginForm : BasePage
                         return;
                     }
                 }
-                Session["CURR_USER_ERPDATALANG"] = (!string.IsNullOrEmpty(UserProfile.ErpDataLang) ? UserProfile.ErpDataLang : Convert.ToString(eInfraConstants.DEFAULT_DATA_LANGUAGE));
+                Session["CURR_USER_ERPDATALANG"] = (!string.IsNullOrEmpty(UserProfile.ErpDataLang) ? UserProfile.ErpDataLang : eInfraConstants.DEFAULT_DATA_LANGUAGE);
 
                 Response.Redirect(strPage, false);
 
@@ -824,7 +822,7 @@ public partial class LoginForm : BasePage
                         userid + Environment.NewLine;
                 }
                 string stackTrace = LogUtility.GetSerializedData(ex);
-                LogUtility.AddLogDetails(Convert.ToString(currentUser), methodName, LoggingConstants.MSG_METHOD_EXCEPTION, source, methodInput, ("").ToString(), Convert.ToString(ex.Message), Convert.ToString(ex.StackTrace), stackTrace);
+                LogUtility.AddLogDetails(Convert.ToString(currentUser), methodName, LoggingConstants.MSG_METHOD_EXCEPTION, source, methodInput, "", Convert.ToString(ex.Message), Convert.ToString(ex.StackTrace), stackTrace);
             }
             throw;
         }
@@ -868,7 +866,7 @@ public partial class LoginForm : BasePage
             if (isEnabled)
             {
                 methodInput = "Parameters - Username: " + currentUser + Environment.NewLine;
-                LogUtility.AddLogDetails(Convert.ToString(currentUser), methodName, LoggingConstants.MSG_METHOD_START, source, methodInput, ("").ToString(), ("").ToString(), ("").ToString(), ("").ToString());
+                LogUtility.AddLogDetails(Convert.ToString(currentUser), methodName, LoggingConstants.MSG_METHOD_START, source, methodInput, "", "", "", "");
             }
             if (ddlStartInPage.Items.Count > 0)
             {
@@ -888,7 +886,7 @@ public partial class LoginForm : BasePage
             ddlStartInPage.Items.Add(objRoleCreation);
             if (isEnabled)
             {
-                LogUtility.AddLogDetails(Convert.ToString(currentUser), methodName, LoggingConstants.MSG_METHOD_END, source, ("").ToString(), ("").ToString(), ("").ToString(), ("").ToString(), ("").ToString());
+                LogUtility.AddLogDetails(Convert.ToString(currentUser), methodName, LoggingConstants.MSG_METHOD_END, source, "", "", "", "", "");
             }
         }
         catch (Exception ex)
@@ -900,7 +898,7 @@ public partial class LoginForm : BasePage
                     methodInput = "Parameters - Username:" + currentUser + Environment.NewLine;
                 }
                 string stackTrace = LogUtility.GetSerializedData(ex);
-                LogUtility.AddLogDetails(Convert.ToString(currentUser), methodName, LoggingConstants.MSG_METHOD_EXCEPTION, source, methodInput, ("").ToString(), Convert.ToString(ex.Message), Convert.ToString(ex.StackTrace), stackTrace);
+                LogUtility.AddLogDetails(Convert.ToString(currentUser), methodName, LoggingConstants.MSG_METHOD_EXCEPTION, source, methodInput, "", Convert.ToString(ex.Message), Convert.ToString(ex.StackTrace), stackTrace);
             }
             throw;
         }
@@ -950,13 +948,12 @@ public partial class LoginForm : BasePage
             if (isEnabled)
             {
                 methodInput = "Parameters - Username: " + currentUser + " roleName: " + roleName + Environment.NewLine;
-                LogUtility.AddLogDetails(Convert.ToString(currentUser), methodName, LoggingConstants.MSG_METHOD_START, source, methodInput, ("").ToString(), ("").ToString(), ("").ToString(), ("").ToString());
+                LogUtility.AddLogDetails(Convert.ToString(currentUser), methodName, LoggingConstants.MSG_METHOD_START, source, methodInput, "", "", "", "");
             }
             UserRolesDataManager aUserRolesManager =
                 new UserRolesDataManager(eInfraConstants.APPLICATION_NAME);
 
-            DataSet UserRights = new DataSet();
-            UserRights = aUserRolesManager.GetAccessRightsByRole(roleName);
+            DataSet UserRights = aUserRolesManager.GetAccessRightsByRole(roleName);
             AccessRightsEntity[] objAccessRightsArr = null;
 
             if (UserRights != null && UserRights.Tables.Count > 0 && UserRights.Tables[0].Rows.Count > 0)
@@ -979,7 +976,7 @@ public partial class LoginForm : BasePage
             Session["AccessRights"] = objAccessRightsArr;
             if (isEnabled)
             {
-                LogUtility.AddLogDetails(Convert.ToString(currentUser), methodName, LoggingConstants.MSG_METHOD_END, source, ("").ToString(), ("").ToString(), ("").ToString(), ("").ToString(), ("").ToString());
+                LogUtility.AddLogDetails(Convert.ToString(currentUser), methodName, LoggingConstants.MSG_METHOD_END, source, "", "", "", "", "");
             }
         }
         catch (Exception ex)
@@ -991,7 +988,7 @@ public partial class LoginForm : BasePage
                     methodInput = "Parameters - Username: " + currentUser + " roleName: " + roleName + Environment.NewLine;
                 }
                 string stackTrace = LogUtility.GetSerializedData(ex);
-                LogUtility.AddLogDetails(Convert.ToString(currentUser), methodName, LoggingConstants.MSG_METHOD_EXCEPTION, source, methodInput, ("").ToString(), Convert.ToString(ex.Message), Convert.ToString(ex.StackTrace), stackTrace);
+                LogUtility.AddLogDetails(Convert.ToString(currentUser), methodName, LoggingConstants.MSG_METHOD_EXCEPTION, source, methodInput, "", Convert.ToString(ex.Message), Convert.ToString(ex.StackTrace), stackTrace);
             }
             throw;
         }
@@ -1005,7 +1002,7 @@ public partial class LoginForm : BasePage
             string currentUser = HttpContext.Current != null ? Convert.ToString(HttpContext.Current.Session["CURRENT_USER"]) : string.Empty;
             string methodInput = "Parameters - Username:" + currentUser + Environment.NewLine;
             string stackTrace = "";
-            LogUtility.AddLogDetails(Convert.ToString(currentUser), methodName, LoggingConstants.MSG_METHOD_EXCEPTION, LoggingConstants.SOURCE_JAVASCRPT, methodInput, ("").ToString(), message, "lineno: " + lineno + " colno: " + colno, stackTrace);
+            LogUtility.AddLogDetails(Convert.ToString(currentUser), methodName, LoggingConstants.MSG_METHOD_EXCEPTION, LoggingConstants.SOURCE_JAVASCRPT, methodInput, "", message, "lineno: " + lineno + " colno: " + colno, stackTrace);
         }
 
 
