@@ -546,12 +546,12 @@ public partial class LoginForm : BasePage
                                 );
 
                     Session["USER_TIMEZONE_OFFSET"] = hdnDate.Value;
-                    DataSet ds1 = userSession.GetLastLoginDateForAD(Userinfo.ProviderUserKey.ToString(), cookieHash);
-                    if (ds1.Tables.Count > 0)
+                    DataSet dsLastLogin = userSession.GetLastLoginDateForAD(Userinfo.ProviderUserKey.ToString(), cookieHash);
+                    if (dsLastLogin.Tables.Count > 0)
                     {
-                        if (ds1.Tables[0].Rows.Count > 0)
+                        if (dsLastLogin.Tables[0].Rows.Count > 0)
                         {
-                            DateTime LastLoginDate = Convert.ToDateTime(ds1.Tables[0].Rows[0]["LoginEndTime"]);
+                            DateTime LastLoginDate = Convert.ToDateTime(dsLastLogin.Tables[0].Rows[0]["LoginEndTime"]);
                             DateTime RetLastLoginDate = UserTimeZone.ToLocalTime(LastLoginDate);
                             Session["USER_LAST_LOGIN"] = RetLastLoginDate.ToString(objHelper.ToStringInSeconds(Format, true));
                         }
@@ -706,8 +706,8 @@ public partial class LoginForm : BasePage
                                 DefaultServicecenter = dr["Default Service Center"].ToString();
                             }
                         }
-                        DataSet ds2 = objApplicationSettings.GetServiceCenterByUserandCompany("eScheduler", DefaultCompany);
-                        foreach (DataRow dr in ds2.Tables[0].Rows)
+                        DataSet dsServiceCenterByUserandCompany = objApplicationSettings.GetServiceCenterByUserandCompany("eScheduler", DefaultCompany);
+                        foreach (DataRow dr in dsServiceCenterByUserandCompany.Tables[0].Rows)
                         {
                             string Values = string.Empty;
                             Session["ACTIVE_BRANCH_NAME"] = dr["Service Center"].ToString();
@@ -874,16 +874,16 @@ public partial class LoginForm : BasePage
             }
 
             // Admin page
-            ListItem objManageAppSettings = new ListItem();
-            objManageAppSettings.Text = "AdminPage";
-            objManageAppSettings.Value = "Admin/AdminPage.aspx";
-            ddlStartInPage.Items.Add(objManageAppSettings);
+            ListItem objAdminPage = new ListItem();
+            objAdminPage.Text = "AdminPage";
+            objAdminPage.Value = "Admin/AdminPage.aspx";
+            ddlStartInPage.Items.Add(objAdminPage);
 
             // Resource allocation calendar, selected by default
-            ListItem objRoleCreation = new ListItem("NewResourceAllocationCalendar_ByOrder",
+            ListItem objResourceAllocationCalendar = new ListItem("NewResourceAllocationCalendar_ByOrder",
                 "eScheduler/NewResourceAllocationCalendar_ByOrder.aspx");
-            objRoleCreation.Selected = true;
-            ddlStartInPage.Items.Add(objRoleCreation);
+            objResourceAllocationCalendar.Selected = true;
+            ddlStartInPage.Items.Add(objResourceAllocationCalendar);
             if (isEnabled)
             {
                 LogUtility.AddLogDetails(Convert.ToString(currentUser), methodName, LoggingConstants.MSG_METHOD_END, source, "", "", "", "", "");
