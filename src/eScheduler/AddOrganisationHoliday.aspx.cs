@@ -39,9 +39,8 @@ public partial class eScheduler_AddOrganisationHoliday : BasePage
         try
         {
             methodName = className + ".Page_Load";
-            currentUser =
             #region logging for get current user
-            Convert.ToString(Session["CURRENT_USER"]);
+            currentUser = Convert.ToString(Session["CURRENT_USER"]);
             //logging Start
             bool isLoggingEnabled_User = LogUtility.EnableLog && LogUtility.GetUserForTraceLog(currentUser, LoggingConstants.CALL_FROM_AD);
 
@@ -155,9 +154,8 @@ public partial class eScheduler_AddOrganisationHoliday : BasePage
         try
         {
             methodName = className + ".ddlYear_SelectedIndexChanged";
-            currentUser =
             #region logging for get current user
-            Convert.ToString(Session["CURRENT_USER"]);
+            currentUser = Convert.ToString(Session["CURRENT_USER"]);
             //logging Start
             bool isLoggingEnabled_User = LogUtility.EnableLog && LogUtility.GetUserForTraceLog(currentUser, LoggingConstants.CALL_FROM_AD);
 
@@ -211,9 +209,8 @@ public partial class eScheduler_AddOrganisationHoliday : BasePage
         try
         {
             methodName = className + ".lblLoading_Load";
-            currentUser =
             #region logging for get current user
-            Convert.ToString(Session["CURRENT_USER"]);
+            currentUser = Convert.ToString(Session["CURRENT_USER"]);
             //logging Start
             bool isLoggingEnabled_User = LogUtility.EnableLog && LogUtility.GetUserForTraceLog(currentUser, LoggingConstants.CALL_FROM_AD);
 
@@ -265,9 +262,8 @@ public partial class eScheduler_AddOrganisationHoliday : BasePage
         try
         {
             methodName = className + ".GetServiceCenters";
-            currentUser =
             #region logging for get current user
-            Convert.ToString(Session["CURRENT_USER"]);
+            currentUser = Convert.ToString(Session["CURRENT_USER"]);
             //logging Start
             bool isLoggingEnabled_User = LogUtility.EnableLog && LogUtility.GetUserForTraceLog(currentUser, LoggingConstants.CALL_FROM_AD);
 
@@ -376,9 +372,8 @@ public partial class eScheduler_AddOrganisationHoliday : BasePage
         try
         {
             methodName = className + ".BindCheckBoxes";
-            currentUser =
             #region logging for get current user
-            Convert.ToString(Session["CURRENT_USER"]);
+            currentUser = Convert.ToString(Session["CURRENT_USER"]);
             //logging Start
             bool isLoggingEnabled_User = LogUtility.EnableLog && LogUtility.GetUserForTraceLog(currentUser, LoggingConstants.CALL_FROM_AD);
 
@@ -488,10 +483,10 @@ public partial class eScheduler_AddOrganisationHoliday : BasePage
                     if (e.Row.Cells[counter].Controls.Count > 0)
                     {
                         LinkButton headerlink = (LinkButton)e.Row.Cells[counter].Controls[0];
-                        headerlink.Text = GetGlobalResourceObject("_Default", "" + resourcenames[counter]) as string;
+                        headerlink.Text = GetGlobalResourceObject("_Default", resourcenames[counter]) as string;
                     }
                     else
-                        e.Row.Cells[counter].Text = GetGlobalResourceObject("_Default", "" + resourcenames[counter]) as string;
+                        e.Row.Cells[counter].Text = GetGlobalResourceObject("_Default", resourcenames[counter]) as string;
 
 
                 }
@@ -550,11 +545,10 @@ public partial class eScheduler_AddOrganisationHoliday : BasePage
             string date = ((Label)(gvHolidays.Rows[rowIndex].Cells[3].FindControl("lblHolidayDate"))).Text;
             txtHolidayDate.Text = DateTime.ParseExact(date, Format, null).ToString(objHelper.ToString(Format, false));
             string servicecentre = (((Label)(gvHolidays.Rows[rowIndex].Cells[4].FindControl("lblServiceCenter"))).Text);
-            string servicecentrecode = servicecentre;
             string holidayid = (((Label)(gvHolidays.Rows[rowIndex].Cells[0].FindControl("lblHolidayID"))).Text);
             Session["HolidayID"] = holidayid;
 
-            string[] arrservicecenters = servicecentrecode.Split('|');
+            string[] arrservicecenters = servicecentre.Split('|');
             for (int arr = 0; arr < arrservicecenters.Length; arr++)
             {
                 if (arrservicecenters.Length == chkServiceCenter.Items.Count - 1)
@@ -735,9 +729,8 @@ public partial class eScheduler_AddOrganisationHoliday : BasePage
         try
         {
             methodName = className + ".btnSaveHoliday_Click";
-            currentUser =
         #region logging for get current user
-            Convert.ToString(Session["CURRENT_USER"]);
+            currentUser = Convert.ToString(Session["CURRENT_USER"]);
             //logging Start
             bool isLoggingEnabled_User = LogUtility.EnableLog && LogUtility.GetUserForTraceLog(currentUser, LoggingConstants.CALL_FROM_AD);
 
@@ -795,9 +788,8 @@ public partial class eScheduler_AddOrganisationHoliday : BasePage
         #endregion
         {
             methodName = className + ".btnCancel_Click";
-            currentUser =
            #region logging for get current user
-            Convert.ToString(Session["CURRENT_USER"]);
+            currentUser = Convert.ToString(Session["CURRENT_USER"]);
             //logging Start
             bool isLoggingEnabled_User = LogUtility.EnableLog && LogUtility.GetUserForTraceLog(currentUser, LoggingConstants.CALL_FROM_AD);
 
@@ -862,9 +854,8 @@ public partial class eScheduler_AddOrganisationHoliday : BasePage
         #endregion
         {
             methodName = className + ".btnSaveAndAddTop_Click";
-            currentUser =
           #region logging for get current user
-            Convert.ToString(Session["CURRENT_USER"]);
+            currentUser = Convert.ToString(Session["CURRENT_USER"]);
             //logging Start
             bool isLoggingEnabled_User = LogUtility.EnableLog && LogUtility.GetUserForTraceLog(currentUser, LoggingConstants.CALL_FROM_AD);
 
@@ -943,9 +934,8 @@ public partial class eScheduler_AddOrganisationHoliday : BasePage
         #endregion
         {
             methodName = className + ".btnAddUser_Click";
-            currentUser =
          #region logging for get current user
-            Convert.ToString(Session["CURRENT_USER"]);
+            currentUser = Convert.ToString(Session["CURRENT_USER"]);
             //logging Start
             bool isLoggingEnabled_User = LogUtility.EnableLog && LogUtility.GetUserForTraceLog(currentUser, LoggingConstants.CALL_FROM_AD);
 
@@ -1024,9 +1014,8 @@ public partial class eScheduler_AddOrganisationHoliday : BasePage
         #endregion
         {
             methodName = className + ".BindGrid";
-            currentUser =
         #region logging for get current user
-            Convert.ToString(Session["CURRENT_USER"]);
+            currentUser = Convert.ToString(Session["CURRENT_USER"]);
             //logging Start
             bool isLoggingEnabled_User = LogUtility.EnableLog && LogUtility.GetUserForTraceLog(currentUser, LoggingConstants.CALL_FROM_AD);
 
@@ -1217,9 +1206,8 @@ public partial class eScheduler_AddOrganisationHoliday : BasePage
         #endregion
         {
             methodName = className + ".BindYear";
-            currentUser =
         #region logging for get current user
-            Convert.ToString(Session["CURRENT_USER"]);
+            currentUser = Convert.ToString(Session["CURRENT_USER"]);
             //logging Start
             bool isLoggingEnabled_User = LogUtility.EnableLog && LogUtility.GetUserForTraceLog(currentUser, LoggingConstants.CALL_FROM_AD);
 
@@ -1289,9 +1277,8 @@ public partial class eScheduler_AddOrganisationHoliday : BasePage
         #endregion
         {
             methodName = className + ".ClearCheckboxes";
-            currentUser =
         #region logging for get current user
-            Convert.ToString(Session["CURRENT_USER"]);
+            currentUser = Convert.ToString(Session["CURRENT_USER"]);
             //logging Start
             bool isLoggingEnabled_User = LogUtility.EnableLog && LogUtility.GetUserForTraceLog(currentUser, LoggingConstants.CALL_FROM_AD);
 
@@ -1350,9 +1337,8 @@ public partial class eScheduler_AddOrganisationHoliday : BasePage
         #endregion
         {
             methodName = className + ".SaveHolidays";
-            currentUser =
          #region logging for get current user
-            Convert.ToString(Session["CURRENT_USER"]);
+            currentUser = Convert.ToString(Session["CURRENT_USER"]);
             bool isLoggingEnabled_User = LogUtility.EnableLog && LogUtility.GetUserForTraceLog(currentUser, LoggingConstants.CALL_FROM_AD);
 
             if (isLoggingEnabled_User)
@@ -1366,9 +1352,8 @@ public partial class eScheduler_AddOrganisationHoliday : BasePage
             lblMessage.Text = string.Empty;
             int result = 0;
             OrganisationHolidayBO organisationHolidayBO = new OrganisationHolidayBO();
-            string companyID = strCompany_ID;
             string Name = txtHolidayName.Text;
-            string holidayDate = txtHolidayDate.Text.ToString();
+            string holidayDate = txtHolidayDate.Text;
             DateTime date = DateTime.ParseExact(holidayDate, Format, null);
             int holiday_ID = Convert.ToInt32(Session["HolidayID"]);
             for (int counter = 1; counter < chkServiceCenter.Items.Count; counter++)
@@ -1386,7 +1371,7 @@ public partial class eScheduler_AddOrganisationHoliday : BasePage
                 #region Batabase performance removed commit insert
                 if (holiday_ID == 0)
                 {
-                    result = organisationHolidayBO.Insert(companyID, Name, UserTimeZone.ToUniversalTime(date), strServiceCenter);
+                    result = organisationHolidayBO.Insert(strCompany_ID, Name, UserTimeZone.ToUniversalTime(date), strServiceCenter);
 
                     if (result == 1)
                     {
@@ -1405,8 +1390,7 @@ public partial class eScheduler_AddOrganisationHoliday : BasePage
 
                 else
                 {
-                    int updateresult = 0;
-                    updateresult = organisationHolidayBO.Update(strCompany_ID, holiday_ID, txtHolidayName.Text, UserTimeZone.ToUniversalTime(date), strServiceCenter);
+                    int updateresult = organisationHolidayBO.Update(strCompany_ID, holiday_ID, txtHolidayName.Text, UserTimeZone.ToUniversalTime(date), strServiceCenter);
                     if (updateresult == 1)
                     {
                         lblMessage.Text = GetGlobalResourceObject("_Default", "_HolidayUpdatedSuccessfully_") as string;
@@ -1569,9 +1553,8 @@ public partial class eScheduler_AddOrganisationHoliday : BasePage
         #endregion
         {
             methodName = className + ".SetJavascriptMessages";
-            currentUser =
         #region logging for get current user
-            Convert.ToString(Session["CURRENT_USER"]);
+            currentUser = Convert.ToString(Session["CURRENT_USER"]);
             //logging Start
             bool isLoggingEnabled_User = LogUtility.EnableLog && LogUtility.GetUserForTraceLog(currentUser, LoggingConstants.CALL_FROM_AD);
 
@@ -1710,9 +1693,8 @@ public partial class eScheduler_AddOrganisationHoliday : BasePage
         #endregion
         {
             methodName = className + ".CheckAccessRights";
-            currentUser =
         #region logging for get current user
-            Convert.ToString(Session["CURRENT_USER"]);
+            currentUser = Convert.ToString(Session["CURRENT_USER"]);
             //logging Start
             bool isLoggingEnabled_User = LogUtility.EnableLog && LogUtility.GetUserForTraceLog(currentUser, LoggingConstants.CALL_FROM_AD);
 
@@ -1724,8 +1706,7 @@ public partial class eScheduler_AddOrganisationHoliday : BasePage
             //End
             #endregion
 
-            AccessRightsEntity[] arrAccessRights;
-            arrAccessRights = AccessRightsForCurrentUser();
+            AccessRightsEntity[] arrAccessRights = AccessRightsForCurrentUser();
             if (arrAccessRights != null)
             {
                 foreach (AccessRightsEntity entity in arrAccessRights)
