@@ -306,7 +306,7 @@ public partial class eScheduler_AddOrganisationHoliday : BasePage
                     ViewState["SERVICE_CENTER"] = dsServices;
                     if (chkServiceCenter.Items.Count == 0)
                     {
-                        DataSet dtHolidayViewList = (DataSet)(ViewState["dsHolidayView"]);
+                        DataSet dsHolidayViewList = (DataSet)(ViewState["dsHolidayView"]);
                         chkServiceCenter.Items.Add(new ListItem(GetGlobalResourceObject("_Default", "_SelectAll_") as string, "0"));
                         chkServiceCenter.Items[0].Attributes.Add("onClick", "CheckUncheckAll('" + chkServiceCenter.ClientID + "')");
                         for (int counter = 0; counter < rowCounter; counter++)
@@ -1028,22 +1028,22 @@ public partial class eScheduler_AddOrganisationHoliday : BasePage
             #endregion
 
             OrganisationHolidayBO organisationHolidayBO = new OrganisationHolidayBO();
-            DataSet dtView = organisationHolidayBO.GetOrganisationHolidays(strCompany_ID);
-            if (dtView != null && dtView.Tables.Count > 0 && dtView.Tables[0].Rows.Count > 0)
+            DataSet dsView = organisationHolidayBO.GetOrganisationHolidays(strCompany_ID);
+            if (dsView != null && dsView.Tables.Count > 0 && dsView.Tables[0].Rows.Count > 0)
             {
 
                 #region batabase performance
                 if (ddlYear.SelectedItem != null && ddlYear.SelectedItem.Value != "0")
                 {
-                    DataRow[] dr = dtView.Tables[0].Select("HolidayYear ='" + ddlYear.SelectedItem.Value + "'");
+                    DataRow[] dr = dsView.Tables[0].Select("HolidayYear ='" + ddlYear.SelectedItem.Value + "'");
                     if (dr.Length > 0)
                     {
                         DataTable dt = dr.CopyToDataTable();
-                        dtView = new DataSet();
-                        dtView.Tables.Add(dt);
+                        dsView = new DataSet();
+                        dsView.Tables.Add(dt);
                     }
                 }
-                DataTable dtLocalHolidays = dtView.Tables[0];
+                DataTable dtLocalHolidays = dsView.Tables[0];
                 dtLocalHolidays.Columns.Add("OrgHolidayDate", typeof(string));
                 for (int index = 0; index < dtLocalHolidays.Rows.Count; index++)
                 {
@@ -1075,8 +1075,8 @@ public partial class eScheduler_AddOrganisationHoliday : BasePage
                 }
                 #endregion
             }
-            ViewState["dsHolidayView"] = dtView;
-            gvHolidays.DataSource = dtView;
+            ViewState["dsHolidayView"] = dsView;
+            gvHolidays.DataSource = dsView;
             gvHolidays.DataBind();
             #region logging Method end
             if (isLoggingEnabled_User)
@@ -1566,90 +1566,90 @@ public partial class eScheduler_AddOrganisationHoliday : BasePage
             //End
             #endregion
 
-            string strATMPrivilege, strATMDesc;
+            string strVariableName, strVariableValue;
 
             StringBuilder ScriptBlock = new StringBuilder();
             // Culture need to pass to client Scrip
-            strATMPrivilege = "culture";
-            strATMDesc = GetCulture();
-            ScriptBlock.Append(strATMPrivilege + "='" + strATMDesc + "';");
+            strVariableName = "culture";
+            strVariableValue = GetCulture();
+            ScriptBlock.Append(strVariableName + "='" + strVariableValue + "';");
 
 
-            strATMPrivilege = "daySun";
-            strATMDesc = GetGlobalResourceObject("_Default", "_Sunday_") as string;
-            ScriptBlock.Append(strATMPrivilege + "='" + strATMDesc + "';");
+            strVariableName = "daySun";
+            strVariableValue = GetGlobalResourceObject("_Default", "_Sunday_") as string;
+            ScriptBlock.Append(strVariableName + "='" + strVariableValue + "';");
 
-            strATMPrivilege = "dayMon";
-            strATMDesc = GetGlobalResourceObject("_Default", "_Monday_") as string;
-            ScriptBlock.Append(strATMPrivilege + "='" + strATMDesc + "';");
+            strVariableName = "dayMon";
+            strVariableValue = GetGlobalResourceObject("_Default", "_Monday_") as string;
+            ScriptBlock.Append(strVariableName + "='" + strVariableValue + "';");
 
-            strATMPrivilege = "dayTue";
-            strATMDesc = GetGlobalResourceObject("_Default", "_Tuesday_") as string;
-            ScriptBlock.Append(strATMPrivilege + "='" + strATMDesc + "';");
+            strVariableName = "dayTue";
+            strVariableValue = GetGlobalResourceObject("_Default", "_Tuesday_") as string;
+            ScriptBlock.Append(strVariableName + "='" + strVariableValue + "';");
 
-            strATMPrivilege = "dayWed";
-            strATMDesc = GetGlobalResourceObject("_Default", "_Wednesday_") as string;
-            ScriptBlock.Append(strATMPrivilege + "='" + strATMDesc + "';");
+            strVariableName = "dayWed";
+            strVariableValue = GetGlobalResourceObject("_Default", "_Wednesday_") as string;
+            ScriptBlock.Append(strVariableName + "='" + strVariableValue + "';");
 
-            strATMPrivilege = "dayThu";
-            strATMDesc = GetGlobalResourceObject("_Default", "_Thursday_") as string;
-            ScriptBlock.Append(strATMPrivilege + "='" + strATMDesc + "';");
+            strVariableName = "dayThu";
+            strVariableValue = GetGlobalResourceObject("_Default", "_Thursday_") as string;
+            ScriptBlock.Append(strVariableName + "='" + strVariableValue + "';");
 
-            strATMPrivilege = "dayFri";
-            strATMDesc = GetGlobalResourceObject("_Default", "_Friday_") as string;
-            ScriptBlock.Append(strATMPrivilege + "='" + strATMDesc + "';");
+            strVariableName = "dayFri";
+            strVariableValue = GetGlobalResourceObject("_Default", "_Friday_") as string;
+            ScriptBlock.Append(strVariableName + "='" + strVariableValue + "';");
 
-            strATMPrivilege = "daySat";
-            strATMDesc = GetGlobalResourceObject("_Default", "_Saturday_") as string;
-            ScriptBlock.Append(strATMPrivilege + "='" + strATMDesc + "';");
+            strVariableName = "daySat";
+            strVariableValue = GetGlobalResourceObject("_Default", "_Saturday_") as string;
+            ScriptBlock.Append(strVariableName + "='" + strVariableValue + "';");
 
-            strATMPrivilege = "monJan";
-            strATMDesc = GetGlobalResourceObject("_Default", "_January_") as string;
-            ScriptBlock.Append(strATMPrivilege + "='" + strATMDesc + "';");
+            strVariableName = "monJan";
+            strVariableValue = GetGlobalResourceObject("_Default", "_January_") as string;
+            ScriptBlock.Append(strVariableName + "='" + strVariableValue + "';");
 
-            strATMPrivilege = "monFeb";
-            strATMDesc = GetGlobalResourceObject("_Default", "_February_") as string;
-            ScriptBlock.Append(strATMPrivilege + "='" + strATMDesc + "';");
+            strVariableName = "monFeb";
+            strVariableValue = GetGlobalResourceObject("_Default", "_February_") as string;
+            ScriptBlock.Append(strVariableName + "='" + strVariableValue + "';");
 
-            strATMPrivilege = "monMar";
-            strATMDesc = GetGlobalResourceObject("_Default", "_March_") as string;
-            ScriptBlock.Append(strATMPrivilege + "='" + strATMDesc + "';");
+            strVariableName = "monMar";
+            strVariableValue = GetGlobalResourceObject("_Default", "_March_") as string;
+            ScriptBlock.Append(strVariableName + "='" + strVariableValue + "';");
 
-            strATMPrivilege = "monApr";
-            strATMDesc = GetGlobalResourceObject("_Default", "_April_") as string;
-            ScriptBlock.Append(strATMPrivilege + "='" + strATMDesc + "';");
+            strVariableName = "monApr";
+            strVariableValue = GetGlobalResourceObject("_Default", "_April_") as string;
+            ScriptBlock.Append(strVariableName + "='" + strVariableValue + "';");
 
-            strATMPrivilege = "monMay";
-            strATMDesc = GetGlobalResourceObject("_Default", "_May_") as string;
-            ScriptBlock.Append(strATMPrivilege + "='" + strATMDesc + "';");
+            strVariableName = "monMay";
+            strVariableValue = GetGlobalResourceObject("_Default", "_May_") as string;
+            ScriptBlock.Append(strVariableName + "='" + strVariableValue + "';");
 
-            strATMPrivilege = "monJun";
-            strATMDesc = GetGlobalResourceObject("_Default", "_June_") as string;
-            ScriptBlock.Append(strATMPrivilege + "='" + strATMDesc + "';");
+            strVariableName = "monJun";
+            strVariableValue = GetGlobalResourceObject("_Default", "_June_") as string;
+            ScriptBlock.Append(strVariableName + "='" + strVariableValue + "';");
 
-            strATMPrivilege = "monJul";
-            strATMDesc = GetGlobalResourceObject("_Default", "_July_") as string;
-            ScriptBlock.Append(strATMPrivilege + "='" + strATMDesc + "';");
+            strVariableName = "monJul";
+            strVariableValue = GetGlobalResourceObject("_Default", "_July_") as string;
+            ScriptBlock.Append(strVariableName + "='" + strVariableValue + "';");
 
-            strATMPrivilege = "monAug";
-            strATMDesc = GetGlobalResourceObject("_Default", "_August_") as string;
-            ScriptBlock.Append(strATMPrivilege + "='" + strATMDesc + "';");
+            strVariableName = "monAug";
+            strVariableValue = GetGlobalResourceObject("_Default", "_August_") as string;
+            ScriptBlock.Append(strVariableName + "='" + strVariableValue + "';");
 
-            strATMPrivilege = "monSep";
-            strATMDesc = GetGlobalResourceObject("_Default", "_September_") as string;
-            ScriptBlock.Append(strATMPrivilege + "='" + strATMDesc + "';");
+            strVariableName = "monSep";
+            strVariableValue = GetGlobalResourceObject("_Default", "_September_") as string;
+            ScriptBlock.Append(strVariableName + "='" + strVariableValue + "';");
 
-            strATMPrivilege = "monOct";
-            strATMDesc = GetGlobalResourceObject("_Default", "_October_") as string;
-            ScriptBlock.Append(strATMPrivilege + "='" + strATMDesc + "';");
+            strVariableName = "monOct";
+            strVariableValue = GetGlobalResourceObject("_Default", "_October_") as string;
+            ScriptBlock.Append(strVariableName + "='" + strVariableValue + "';");
 
-            strATMPrivilege = "monNov";
-            strATMDesc = GetGlobalResourceObject("_Default", "_November_") as string;
-            ScriptBlock.Append(strATMPrivilege + "='" + strATMDesc + "';");
+            strVariableName = "monNov";
+            strVariableValue = GetGlobalResourceObject("_Default", "_November_") as string;
+            ScriptBlock.Append(strVariableName + "='" + strVariableValue + "';");
 
-            strATMPrivilege = "monDec";
-            strATMDesc = GetGlobalResourceObject("_Default", "_December_") as string;
-            ScriptBlock.Append(strATMPrivilege + "='" + strATMDesc + "';");
+            strVariableName = "monDec";
+            strVariableValue = GetGlobalResourceObject("_Default", "_December_") as string;
+            ScriptBlock.Append(strVariableName + "='" + strVariableValue + "';");
 
 
             Page.ClientScript.RegisterClientScriptBlock(this.GetType(), "InitVar", "<script>" + ScriptBlock.ToString() + ";</script>");
@@ -1782,7 +1782,7 @@ public partial class eScheduler_AddOrganisationHoliday : BasePage
         if (LogUtility.EnableExceptionLog == true)
         {
            
-            string methodName1 = source;
+            string methodName = source;
             string currentUser = HttpContext.Current != null ? Convert.ToString(HttpContext.Current.Session["CURRENT_USER"]) : string.Empty;
 
             string methodInput = "Parameters - " + "Username:" + currentUser +
@@ -1791,7 +1791,7 @@ public partial class eScheduler_AddOrganisationHoliday : BasePage
             string exceptionDetails = string.Empty;
             LogUtility.AddLogDetails(
                       Convert.ToString(currentUser),
-                      methodName1, LoggingConstants.MSG_METHOD_EXCEPTION, LoggingConstants.SOURCE_JAVASCRPT, methodInput, "",
+                      methodName, LoggingConstants.MSG_METHOD_EXCEPTION, LoggingConstants.SOURCE_JAVASCRPT, methodInput, "",
                              message, "lineno: " + lineno + " colno: " + colno, exceptionDetails);
         }
         //End
