@@ -1002,7 +1002,7 @@ public partial class LoginForm : BasePage
             string currentUser = HttpContext.Current != null ? Convert.ToString(HttpContext.Current.Session["CURRENT_USER"]) : string.Empty;
             string methodInput = "Parameters - Username:" + currentUser + Environment.NewLine;
             string stackTrace = "";
-            LogUtility.AddLogDetails(Convert.ToString(currentUser), methodName, LoggingConstants.MSG_METHOD_EXCEPTION, LoggingConstants.SOURCE_JAVASCRPT, methodInput, "", message, "lineno: " + lineno + " colno: " + colno, stackTrace);
+            LogUtility.AddLogDetails(Convert.ToString(currentUser), methodName, LoggingConstants.MSG_METHOD_EXCEPTION, LoggingConstants.SOURCE_JAVASCRIPT, methodInput, "", message, "lineno: " + lineno + " colno: " + colno, stackTrace);
         }
 
 

@@ -1791,7 +1791,7 @@ public partial class eScheduler_AddOrganisationHoliday : BasePage
             string exceptionDetails = string.Empty;
             LogUtility.AddLogDetails(
                       Convert.ToString(currentUser),
-                      methodName, LoggingConstants.MSG_METHOD_EXCEPTION, LoggingConstants.SOURCE_JAVASCRPT, methodInput, "",
+                      methodName, LoggingConstants.MSG_METHOD_EXCEPTION, LoggingConstants.SOURCE_JAVASCRIPT, methodInput, "",
                              message, "lineno: " + lineno + " colno: " + colno, exceptionDetails);
         }
         //End

@@ -13,7 +13,7 @@ namespace eInfra.Logging
         public const string MSG_METHOD_START = "Method Start";
         public const string MSG_METHOD_END = "Method End";
         public const string MSG_METHOD_EXCEPTION = "Exception";
-        public const string SOURCE_JAVASCRPT = "Javascript";
+        public const string SOURCE_JAVASCRIPT = "Javascript";
         public const string CALL_FROM_AD = "AD";
     }
 
