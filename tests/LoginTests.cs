@@ -116,10 +116,15 @@ public class LoginTests : IClassFixture<SiteFixture>
     }
 }
 
-/// <summary>The site with EnableMSA and EnableLog on, and an msa password of its own.</summary>
+/// <summary>The site with EnableMSA and EnableLog on, an msa password of its own and no TraceLogUsers setting.</summary>
 public class MsaAndTraceSite : SiteFixture
 {
-    public MsaAndTraceSite() : base(site => { site.SetAppSetting("EnableMSA", "true"); site.SetAppSetting("MSAPassword", "Msa#2026"); site.SetAppSetting("EnableLog", "true"); }) { }
+    public MsaAndTraceSite() : base(site =>
+    {
+        site.SetAppSetting("EnableMSA", "true"); site.SetAppSetting("MSAPassword", "Msa#2026"); site.SetAppSetting("EnableLog", "true");
+        string config = Path.Combine(site.Root, "web.config");
+        File.WriteAllText(config, File.ReadAllText(config).Replace("<add key=\"TraceLogUsers\" value=\"\" />", ""));
+    }) { }
 }
 
 public class MsaAndTraceLoginTests : IClassFixture<MsaAndTraceSite>
@@ -131,7 +136,8 @@ public class MsaAndTraceLoginTests : IClassFixture<MsaAndTraceSite>
     [Fact]
     public void Msa_LogsInThroughTheESchedulerMappings_AndTheMethodsAreTraced()
     {
-        var page = new Browser(site).Login("msa", "Msa#2026");
+        var browser = new Browser(site);
+        var page = browser.Login("msa", "Msa#2026");
 
         Assert.Equal(HttpStatusCode.Found, page.Status);
         Assert.EndsWith("/eScheduler/NewResourceAllocationCalendar_ByOrder.aspx", page.Location);
@@ -139,5 +145,7 @@ public class MsaAndTraceLoginTests : IClassFixture<MsaAndTraceSite>
         string traced = site.Sql("SELECT MethodName || ' ' || Message FROM LogDetails ORDER BY LogID;");
         Assert.Contains("LoginForm.btnLogin_Click Method Start", traced);
         Assert.Contains("LoginForm.GetUsersRights Method End", traced);
+
+        Assert.Equal(HttpStatusCode.OK, browser.Get("/eScheduler/AddOrganisationHoliday.aspx").Status);
     }
 }

@@ -231,7 +231,6 @@ public partial class LoginForm : BasePage
                 else
                 {
                     loginAuthentication = false;
-                    return;
                 }
 
                 if (Request.QueryString["TimeOut"] != null)

@@ -34,11 +34,11 @@ namespace eInfra.Logging
         }
 
         /// <summary>
-        /// True when the user is traced: TraceLogUsers is empty (every user) or names the user.
+        /// True when the user is traced: TraceLogUsers is empty or absent (every user) or names the user.
         /// </summary>
         public static bool GetUserForTraceLog(string userName, string callFrom)
         {
-            string traceLogUsers = Convert.ToString(ConfigurationManager.AppSettings["TraceLogUsers"]).Trim();
+            string traceLogUsers = (ConfigurationManager.AppSettings["TraceLogUsers"] ?? string.Empty).Trim();
             return traceLogUsers == string.Empty
                 || traceLogUsers.Split(',').Any(user => user.Trim().Equals(userName, StringComparison.OrdinalIgnoreCase));
         }
