@@ -115,14 +115,29 @@ public class HolidayTests : IClassFixture<SiteFixture>
     }
 
     [Fact]
+    public void Edit_EnablesOnlyTheUsersOwnCentres()
+    {
+        site.Sql("INSERT OR IGNORE INTO ServiceCenter VALUES ('SC040', 'C100', 'Harbour Depot'), ('SC04', 'C100', 'West Depot');" +
+            "INSERT INTO UserServiceCenter VALUES ('jdoe', 'C100', 'SC040', 0);" +
+            "INSERT INTO OrganisationHoliday (CompanyID, HolidayName, HolidayDate, ServiceCenter) VALUES ('C100', 'Test Edit West', '2028-06-01 00:00:00', 'SC04');");
+        var (browser, page) = Open("jdoe", "Jdoe#2026");
+        var year = ShowYear(browser, page, "2028");
+
+        var form = browser.PostBack(year, new(), eventTarget: "gvHolidays$" + RowOf(year, "Test Edit West") + "$lnkEdit");
+        Assert.Equal(["SC02", "SC03", "SC04"], Regex.Matches(form.Html, "disabled=\"disabled\"[^>]*value=\"(\\w+)\"").Select(m => m.Groups[1].Value));
+    }
+
+    [Fact]
     public void Delete_RemovesTheRow_AndCancelClosesTheFormUnsaved()
     {
-        site.Sql("INSERT INTO OrganisationHoliday (CompanyID, HolidayName, HolidayDate, ServiceCenter) VALUES ('C100', 'Test Delete', '2028-04-01 00:00:00', 'SC01');");
+        site.Sql("INSERT INTO OrganisationHoliday (CompanyID, HolidayName, HolidayDate, ServiceCenter) VALUES " +
+            "('C100', 'Test Delete', '2028-04-01 00:00:00', 'SC01'), ('C100', 'Test Kept', '2028-04-02 00:00:00', 'SC01');");
         var (browser, page) = Open();
         var year = ShowYear(browser, page, "2028");
 
         var deleted = browser.PostBack(year, new(), eventTarget: "gvHolidays$" + RowOf(year, "Test Delete") + "$lnkDelete");
         Assert.DoesNotContain("Test Delete", deleted.Html);
+        Assert.Contains("<option selected=\"selected\" value=\"2028\">2028</option>", deleted.Html);
         Assert.Equal("0", site.Sql("SELECT COUNT(*) FROM OrganisationHoliday WHERE HolidayName = 'Test Delete';"));
 
         var form = OpenForm(browser, deleted);

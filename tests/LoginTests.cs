@@ -147,5 +147,8 @@ public class MsaAndTraceLoginTests : IClassFixture<MsaAndTraceSite>
         Assert.Contains("LoginForm.GetUsersRights Method End", traced);
 
         Assert.Equal(HttpStatusCode.OK, browser.Get("/eScheduler/AddOrganisationHoliday.aspx").Status);
+        traced = site.Sql("SELECT MethodName || ' ' || Message FROM LogDetails ORDER BY LogID;");
+        foreach (string method in new[] { "Page_Load", "GetServiceCenters", "ApplyCultureSpecificNames" })
+            Assert.Contains("AddOrganisationHoliday." + method + " Method End", traced);
     }
 }

@@ -35,7 +35,7 @@ public partial class LoginForm : BasePage
 {
     protected void Page_Load(object sender, EventArgs e)
     {
-        methodName = className + ".Page_Load";
+        string methodName = className + ".Page_Load";
         try
         {
             currentUser = Convert.ToString(Session["CURRENT_USER"]);

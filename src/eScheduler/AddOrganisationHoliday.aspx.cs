@@ -36,9 +36,9 @@ public partial class eScheduler_AddOrganisationHoliday : BasePage
     //Page Load Event
     protected void Page_Load(object sender, EventArgs e)
     {
+        string methodName = className + ".Page_Load";
         try
         {
-            methodName = className + ".Page_Load";
             #region logging for get current user
             currentUser = Convert.ToString(Session["CURRENT_USER"]);
             //logging Start
@@ -259,9 +259,9 @@ public partial class eScheduler_AddOrganisationHoliday : BasePage
 
     public void GetServiceCenters()
     {
+        string methodName = className + ".GetServiceCenters";
         try
         {
-            methodName = className + ".GetServiceCenters";
             #region logging for get current user
             currentUser = Convert.ToString(Session["CURRENT_USER"]);
             //logging Start
@@ -557,7 +557,7 @@ public partial class eScheduler_AddOrganisationHoliday : BasePage
                 }
                 for (int chkcounter = 0; chkcounter < chkServiceCenter.Items.Count; chkcounter++)
                 {
-                   if(Session["userAllSCList"]!=null && Session["userAllSCList"].ToString().Contains(chkServiceCenter.Items[chkcounter].Value.Trim()))
+                   if(Session["userAllSCList"]!=null && (chkcounter == 0 || Session["userAllSCList"].ToString().Contains("'" + chkServiceCenter.Items[chkcounter].Value.Trim() + "'")))
                    {
                        chkServiceCenter.Items[chkcounter].Enabled = true;
                    }
@@ -1237,7 +1237,8 @@ public partial class eScheduler_AddOrganisationHoliday : BasePage
             {
                 ddlYear.SelectedValue = ViewState["SelectedYear"].ToString();
             }
-            ddlYear.SelectedIndex = 0;
+            else
+                ddlYear.SelectedIndex = 0;
             #region logging Method end
             if (isLoggingEnabled_User)
             {
@@ -1481,12 +1482,12 @@ public partial class eScheduler_AddOrganisationHoliday : BasePage
 
     private void ApplyCultureSpecificNames()
     {
+        string methodName = className + ".ApplyCultureSpecificNames";
         #region generic catch
         try
         #endregion
         {
             #region logging for get current user
-            methodName = className + ".ApplyCultureSpecificNames";
             currentUser = Convert.ToString(Session["CURRENT_USER"]);
             //logging Start
             bool isLoggingEnabled_User = LogUtility.EnableLog && LogUtility.GetUserForTraceLog(currentUser, LoggingConstants.CALL_FROM_AD);
