@@ -142,12 +142,10 @@ public class MsaAndTraceLoginTests : IClassFixture<MsaAndTraceSite>
         Assert.Equal(HttpStatusCode.Found, page.Status);
         Assert.EndsWith("/eScheduler/NewResourceAllocationCalendar_ByOrder.aspx", page.Location);
         Assert.Equal("0", site.Sql("SELECT COUNT(*) FROM LoginDetails;"));
+        Assert.Equal(HttpStatusCode.OK, browser.Get("/eScheduler/AddOrganisationHoliday.aspx").Status);
         string traced = site.Sql("SELECT MethodName || ' ' || Message FROM LogDetails ORDER BY LogID;");
         Assert.Contains("LoginForm.btnLogin_Click Method Start", traced);
         Assert.Contains("LoginForm.GetUsersRights Method End", traced);
-
-        Assert.Equal(HttpStatusCode.OK, browser.Get("/eScheduler/AddOrganisationHoliday.aspx").Status);
-        traced = site.Sql("SELECT MethodName || ' ' || Message FROM LogDetails ORDER BY LogID;");
         foreach (string method in new[] { "Page_Load", "GetServiceCenters", "ApplyCultureSpecificNames" })
             Assert.Contains("AddOrganisationHoliday." + method + " Method End", traced);
     }
